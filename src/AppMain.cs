@@ -32,15 +32,15 @@ namespace GREEN_ISLAND {
 		const int g_DebugDisp=0;
 		const int g_DebugStageProduction=0;
 
-		private static int[] Sintable;
-        private static int[] AtanTable;
+		private static int[] Sintable = new int[1024];
+        private static int[] AtanTable = new int[1025];
         private static Random rand;
 		protected static bool drawDebugString=false;
-	    private static int[] key_eventPress;
-        private static int[] key_eventPress_old;
-        private static int[] key_eventPush;
+	    private static int[] key_eventPress = new int[(int)KEY.BUTTON_MAX];
+        private static int[] key_eventPress_old = new int[(int)KEY.BUTTON_MAX];
+        private static int[] key_eventPush = new int[(int)KEY.BUTTON_MAX];
 
-		private static Texture2D[] SpriteTexture;
+		private static Texture2D[] SpriteTexture = new Texture2D[BMPBUFF_MAX];
 
 		private static int disp_offset_x;
 		private static int disp_offset_y;
@@ -54,9 +54,9 @@ namespace GREEN_ISLAND {
 	    const int DISPLY_Y_OFFSET=32;
 
 		private static Stopwatch stopwatch;
-		private static int[] time;
-        private static int[] preTime;
-        private static float[] timePercent;
+		private static int[] time = new int[30];
+        private static int[] preTime = new int[30];
+        private static float[] timePercent = new float[29];
         private static int frameCounter;
         private static int preSecondTicks;
         private static float fps;
@@ -72,11 +72,11 @@ namespace GREEN_ISLAND {
 		private static int vidx;
 
 		private static SpritePrim[] m_spritePrimBuffer;
-		private static VertexBuffer[] m_vertexBuffer;
+		private static VertexBuffer[] m_vertexBuffer = new VertexBuffer[2];
 
-		private static UByte4N _color;
+		private static UByte4N _color = new UByte4N(1.0f, 1.0f, 1.0f, 1.0f);
         protected static Matrix4 m_wvp;
-        protected static int[] m_primCount;
+        protected static int[] m_primCount = new int[2];
         protected static int m_index;
         protected static ShaderProgram m_ShaderProgram;
 
@@ -86,14 +86,14 @@ namespace GREEN_ISLAND {
 		//Sound 
 		private static Bgm soundEffect_bgm;		//背景音楽 便宜上、聴かせるmp3 で作る、かつループ対応＆ボリューム調整済みのものだけにする
 		private static BgmPlayer instance_bgm;	//背景音楽再生用
-		private static Sound[] soundEffect_se;	//疑似効果音 便宜上、すべてwav で作る
-		private static SoundPlayer[] instance_se;	//疑似効果音再生用
+		private static Sound[] soundEffect_se = new Sound[SE_MAX];	//疑似効果音 便宜上、すべてwav で作る
+		private static SoundPlayer[] instance_se = new SoundPlayer[SE_MAX];	//疑似効果音再生用
 
 	    private static int Volume;
 	    private static int MasterVolume;
 
 		private static int bgmplay_request;
-        private static int[] seplay_request;
+        private static int[] seplay_request = new int[SE_MAX];
 		const int atk_rr1=5;
 
 		const int arm_speed=10;
@@ -109,21 +109,21 @@ namespace GREEN_ISLAND {
 	    private static bool inputinit;
         private static bool isstartinit;
 
-		private static int[] gameflag;
-        private static int[] gameflag2;
+		private static int[] gameflag = new int[SAVEBUFF];
+        private static int[] gameflag2 = new int[SAVEBUFF];
 
 		private static int g_scene;
 		private static int g_old_scene;
 		private static bool g_scene_chage;
 
 		private static bool GameSaveRequested;
-        private static int[] replaysave_req;
+        private static int[] replaysave_req = new int[51];
         private static string playerName;
 
 		private static bool GameExit;
 	
 		// Resouce Directory
-		private static Hashtable ResData;
+		private static Hashtable ResData = new Hashtable();
 
 		// Save Data
 		private static Hashtable SaveDataHashtable;
@@ -134,8 +134,8 @@ namespace GREEN_ISLAND {
 		private static int demo;
 		private static int demo2;
 		private static int mode;
-		private static int[] a;
-        private static int[] b;
+		private static int[] a = new int[2];
+        private static int[] b = new int[1];
         private static int caslanm;
 		private static int uracount;
 		
@@ -143,42 +143,42 @@ namespace GREEN_ISLAND {
 
 		private static int title_no;
 		private static int ag;		
-		private static int[] selct;
+		private static int[] selct = new int[16];
 
-		private static int[] bak_scl;
-		private static int[] bak_count;
+		private static int[] bak_scl = new int[1];
+		private static int[] bak_count = new int[1];
 		
-		private static int[] tolal_time;
-		private static int[] tolal_time2;
-		private static int[] tolal_time3;
-		private static int[] target_save;
+		private static int[] tolal_time = new int[4];
+		private static int[] tolal_time2 = new int[4];
+		private static int[] tolal_time3 = new int[4];
+		private static int[] target_save = new int[SAVEBUFF];
 
-		private static int[] demo_end;
+		private static int[] demo_end = new int[2];
 		private static int end_type;
-		private static int[] csl;
+		private static int[] csl = new int[2];
 		private static int sn;
 		
-		private static int[] item_data;
-		private static int[] enm_data;
+		private static int[] item_data = {32, 50, 12};
+		private static int[] enm_data = {32, 50, 30};
 		
-		private static int[] MapInfo;
+		private static int[] MapInfo = {20, 75, 640, 2400};
 		
 		// マップ関連
-		private static int[] char_size;
-		private static int[] player;
+		private static int[] char_size = {32, 32, 10, 22, 8};
+		private static int[] player = new int[34];
 		private static int dp_x,dp_y;
 		private static int dp_x2;
-		private static int[] demo_act;
+		private static int[] demo_act = new int[5];
 		// マップ関連
 		//enemy
 		
-		private static int[] map1;private static int[] map2;
+		private static int[] map1 = new int[1521];private static int[] map2 = new int[1500];
 		
 		
-		private static int[] mapfile;
+		private static int[] mapfile = new int[1500];
 
 		// マップ関連
-		private static int[] map_data;
+		private static int[] map_data = new int[21];
 		
 		// マップ関連以外
 		private static int bak_cnt = 0,bak_alldrow=0;
@@ -187,42 +187,42 @@ namespace GREEN_ISLAND {
 		private static int map_rot_info;
 		
 		// プレイヤーデータ
-		private static int stage,secretitemget;private static int[] pshot;private static int[] pshotf;private static int[] pshotf2;
-        private static int[] pmshot;
-        private static int[] pjumpf;
+		private static int stage,secretitemget;private static int[] pshot = new int[500];private static int[] pshotf = new int[400];private static int[] pshotf2 = new int[800];
+        private static int[] pmshot = new int[800];
+        private static int[] pjumpf = new int[100];
 		// ショットデータ
 		
-		private static int[] item;
-		private static int[] item_wk;
+		private static int[] item = new int[item_data[1] * item_data[2]];
+		private static int[] item_wk = new int[501];
 
 		// 敵
-		private static int[] enemy;
-        private static int[] mgc_e;
-        private static int[] p_ef;
-        private static int[] kane;
+		private static int[] enemy = new int[enm_data[1] * enm_data[2]];
+        private static int[] mgc_e = new int[200];
+        private static int[] p_ef = new int[1];
+        private static int[] kane = new int[200];
 		private static int Jump_counts;
 		
 		private static int snack_count,all_snack_count;
 		
 		
-		private static int[] save_data;
+		private static int[] save_data = new int[512];
 
-		private static int[] test;
+		private static int[] test = new int[2];
 
 		// Layer表示用データ
-		private static int[] rayer;
-		private static int[] play_time;
+		private static int[] rayer = new int[3];
+		private static int[] play_time = new int[5];
 		// リプレイ関連
-		private static int[] replay;
+		private static int[] replay = new int[10801];
 		private static int replay_time;
 		private static int replay_time_MAX;
-	    private static int[] replay_load_key;
+	    private static int[] replay_load_key = new int[10];
         private static int replay_file_name;
         private static int replay_save_flag;
 		// 連続ジャンプを防止する
-		private static int[] rrkey;
+		private static int[] rrkey = new int[5];
 		private static int one_event;
-		private static int[] bgm_fead_buff;
+		private static int[] bgm_fead_buff = new int[4];
 
         private static int xrotwork;
         private static int yrotwork;

@@ -455,6 +455,9 @@ namespace GREEN_ISLAND
         // SOUND:STOP SE ALL
         protected static void soundStopSeAll()
         {
+            for ( int i = 0; i < SE_MAX; i++ ) {
+                if ( null != instance_se[i] ) instance_se[i].Stop();
+            }
         }
 
         // SOUND:VOLUME
@@ -527,9 +530,9 @@ namespace GREEN_ISLAND
             if ( ( gd.Buttons & GamePadButtons.Triangle ) != 0 )
             { key_eventPress[12] = 1; }
             if ( ( gd.Buttons & GamePadButtons.L ) != 0 )
-            { key_eventPress[13] = 1; }
+            { key_eventPress[15] = 1; }
             if ( ( gd.Buttons & GamePadButtons.R ) != 0 )
-            { key_eventPress[14] = 1; }
+            { key_eventPress[16] = 1; }
             if ( ( gd.Buttons & GamePadButtons.Start ) != 0 )
             { key_eventPress[17] = 1; }
             if ( ( gd.Buttons & GamePadButtons.Select ) != 0 )

@@ -804,6 +804,7 @@ namespace GREEN_ISLAND
 						selct[mode] = 1;
 					}
 				}
+				if (mode == 5 && selct[mode] > 18) selct[mode] = 18;
 				if (mode == 5 && ag == 1){
 					if (selct[mode] > 18){
 						selct[mode] = 18;

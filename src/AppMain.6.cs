@@ -414,11 +414,10 @@ namespace GREEN_ISLAND
 
 			if(demo_act[2]>0){
 				demo_act[2]=demo_act[2]-1;
-				// Moves the player in a straight line to (300,220) over 100 frames. The divisor
-				// 10000/(300-start) becomes zero when the start is 200 or less from the target, or
-				// exactly at 300, and the same holds for 220 on y.
-				player[0]=300-(demo_act[2]*100/(10000/(300-demo_act[3])));
-				player[1]=220-(demo_act[2]*100/(10000/(220-demo_act[4])));
+				// Moves the player in a straight line to (300,220) over 100 frames, from any start,
+				// covering demo_act[2] hundredths of the distance still left.
+				player[0]=300-(demo_act[2]*(300-demo_act[3])/100);
+				player[1]=220-(demo_act[2]*(220-demo_act[4])/100);
 
 			}else{
 				player[0]=300;

@@ -31,17 +31,15 @@ namespace Sce.PlayStation.Core.Input
 
 	public static class GamePad
 	{
-		/// <summary>True once standard input has ended and that end has been read.</summary>
+		/// <summary>True when the last read found the end of standard input.</summary>
 		public static bool InputEnded { get; private set; }
 
 		public static GamePadData GetData(int index)
 		{
 			GamePadData data = new GamePadData();
-			string line = InputEnded ? null : Console.In.ReadLine();
-			if (line == null) {
-				InputEnded = true;
-				return data;
-			}
+			string line = Console.In.ReadLine();
+			InputEnded = line == null;
+			if (line == null) return data;
 			foreach (string name in line.Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
 				GamePadButtons button;
 				if (!Enum.TryParse(name, out button) || !Enum.IsDefined(button))

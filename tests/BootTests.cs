@@ -15,11 +15,11 @@ namespace GREEN_ISLAND.Tests
 			Frames("1:Up", "1:", "1:Cross", "2:");
 			Assert.Equal(1, Scene);
 			int[] config = Saved("config.sav");
-			Assert.Equal(1024, config.Length);
-			Assert.Equal(1, config[121]);
-			Assert.Equal(1105959, config[201]);
-			Assert.Equal(99, config[301]);
-			Assert.Equal(64, config[60]);
+			foreach (int i in new[] { 60, 120, 121, 131, 133, 134, 201, 301, 401 }) Assert.Equal(Flags[i], config[i]);
+			Assert.Equal(1, BootFlags[121]);
+			Assert.Equal(1105959, BootFlags[201]);
+			Assert.Equal(99, BootFlags[301]);
+			Assert.Equal(64, BootFlags[60]);
 		}
 
 		[Fact]

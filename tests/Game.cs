@@ -19,14 +19,22 @@ namespace GREEN_ISLAND.Tests
 	{
 		static bool booted;
 
+		/// <summary>gameflag as the first Start on the title set it up, with no config.sav.</summary>
+		public static int[] BootFlags;
+
 		static FieldInfo Field(string name)
 		{
 			return typeof(AppMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
 		}
 
-		public static int Scene { get { return (int)Field("g_scene").GetValue(null); } }
+		public static T Get<T>(string name) { return (T)Field(name).GetValue(null); }
 
-		public static int[] Flags { get { return (int[])Field("gameflag").GetValue(null); } }
+		public static int Scene { get { return Get<int>("g_scene"); } }
+
+		/// <summary>The play scene's state: 0 intro, 1 playing, 2 cleared, 4 paused, 6 map viewer.</summary>
+		public static int Sn { get { return Get<int>("sn"); } }
+
+		public static int[] Flags { get { return Get<int[]>("gameflag"); } }
 
 		/// <summary>Runs frames from specs "N:Buttons" (N frames holding those buttons; "N:" holds none).</summary>
 		public static void Frames(params string[] specs)
@@ -52,6 +60,7 @@ namespace GREEN_ISLAND.Tests
 			for (int i = 0; i < 400 && Scene != 1; i++) Frames("1:");
 			Assert.Equal(1, Scene);
 			Frames("1:Start", "2:");
+			BootFlags = (int[])Flags.Clone();
 			booted = true;
 		}
 

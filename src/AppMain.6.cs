@@ -414,8 +414,8 @@ namespace GREEN_ISLAND
 
 			if(demo_act[2]>0){
 				demo_act[2]=demo_act[2]-1;
-				// Moves the player in a straight line to (300,220) over 100 frames, from any start,
-				// covering demo_act[2] hundredths of the distance still left.
+				// Moves the player in a straight line to (300,220) over 100 frames, from any start:
+				// demo_act[2] hundredths of the start's distance are still left to go.
 				player[0]=300-(demo_act[2]*(300-demo_act[3])/100);
 				player[1]=220-(demo_act[2]*(220-demo_act[4])/100);
 

@@ -8,6 +8,17 @@ namespace GREEN_ISLAND.Tests
 		// From the start of a stage: the intro, then Right until the last snack is taken.
 		static readonly string[] ClearStage = { "185:", "160:Right", "125:" };
 
+		// A replay clears stage 1, leaves its records alone, and Cross returns to the title.
+		static void ReplaysToTheClearWithoutRecords()
+		{
+			Assert.Equal(2, Scene);
+			Frames(ClearStage);
+			Assert.Equal(2, Sn);
+			Frames("1:Cross", "3:");
+			Assert.Equal(1, Scene);
+			Assert.Equal(1105959, Flags[201]);
+		}
+
 		static void Unlock(int selected, int unlocked)
 		{
 			Boot();
@@ -100,12 +111,7 @@ namespace GREEN_ISLAND.Tests
 			for (int t = 1; t <= 300; t++) replay[t] = 2;
 			SaveDataSet("1replay_data_1.dat", replay);
 			Menu(2);
-			Assert.Equal(2, Scene);
-			Frames(ClearStage);
-			Assert.Equal(2, Sn);
-			Frames("1:Cross", "3:");
-			Assert.Equal(1, Scene);
-			Assert.Equal(1105959, Flags[201]);
+			ReplaysToTheClearWithoutRecords();
 		}
 
 		[Fact]
@@ -149,12 +155,7 @@ namespace GREEN_ISLAND.Tests
 		{
 			Unlock(1, 1);
 			Menu(4);
-			Assert.Equal(2, Scene);
-			Frames(ClearStage);
-			Assert.Equal(2, Sn);
-			Frames("1:Cross", "3:");
-			Assert.Equal(1, Scene);
-			Assert.Equal(1105959, Flags[201]);
+			ReplaysToTheClearWithoutRecords();
 		}
 	}
 }

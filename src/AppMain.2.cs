@@ -744,7 +744,7 @@ namespace GREEN_ISLAND
             {
                 rdo*=-1;
                 rdo%=360;
-                rdo=360-rdo;
+                rdo=(360-rdo)%360;
             }
             else
             {
@@ -774,7 +774,7 @@ namespace GREEN_ISLAND
             {
                 rdo*=-1;
                 rdo%=360;
-                rdo=360-rdo;
+                rdo=(360-rdo)%360;
             }
             else
             {

@@ -92,7 +92,7 @@ namespace GREEN_ISLAND
 						
 						
 						//ステージクリアしてる時間をUIに反映用
-						for (int j = 0; j <= 99; j++){
+						for (int j = 1; j <= 100; j++){
 							// Each stage's best time starts at 1105959, which the title screen
 							// shows as 110:59:59. This means "not yet cleared" and any real clear
 							// time is smaller.
@@ -100,14 +100,14 @@ namespace GREEN_ISLAND
 						}
 						
 						//ステージクリアしてるタップをUIに反映用
-						for (int j = 0; j <= 99; j++){
-							// Each stage's tap count starts at 99. A block of 100 entries is reset
-							// even though only stages 1 to 50 (plus an offset of 50) are read.
+						for (int j = 1; j <= 100; j++){
+							// Each stage's tap count starts at 99. A block of 100 entries is reset:
+							// stages 1 to 50 of each set, the second set at an offset of 50.
 							gameflag[300 + j] = 99;
 						}
 						
 						//ステージクリアしてるかどうかチェック
-						for (int j = 0; j <= 99; j++){
+						for (int j = 1; j <= 100; j++){
 							gameflag[400 + j] = 0;
 						}
 					}				
@@ -720,20 +720,20 @@ namespace GREEN_ISLAND
 				// every frame the keys are held, and it is only saved when the player leaves with
 				// mode 15.
 				if (IsPressKey(gameflag[10]) && IsPressKey(gameflag[11])){
-					int w = 0;
-					while (w <= 99){
+					int w = 1;
+					while (w <= 100){
 						gameflag[200 + w] = 1105959;
 						w++;
 					}
 					
-					w = 0;
-					while (w <= 99 ){
+					w = 1;
+					while (w <= 100 ){
 						gameflag[300 + w] = 99;
 						w++;
 					}
 					
-					w = 0;
-					while (w <= 99 ){
+					w = 1;
+					while (w <= 100 ){
 						gameflag[400 + w] = 0;
 						w++;
 					}

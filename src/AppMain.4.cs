@@ -933,7 +933,7 @@ namespace GREEN_ISLAND
             int scs_flag = -1;
 
             // The play timer runs only in states 1 and 5: frames go to seconds at 60 and seconds
-            // to minutes at 60.
+            // to minutes at 60; the minutes are held at 10.
             if (sn == 1 || sn == 5)
             {
                 play_time[0]++;
@@ -945,7 +945,7 @@ namespace GREEN_ISLAND
                     {
                         play_time[1] = 0;
                         play_time[2]++;
-                        if (play_time[2] >= 60)
+                        if (play_time[2] >= 10)
                         {
                             if (play_time[2] >= 10)
                             {
@@ -1277,7 +1277,7 @@ namespace GREEN_ISLAND
             if (player[0] > DISPLY_WIDTH - char_size[0])
             {
                 player[0] = DISPLY_WIDTH - char_size[0];
-                if (save_data[9] != 1 && player[1] <= MapInfo[1])
+                if (save_data[9] != 1 && player[1] <= 460)
                 {
                     if (map_data[6] == 1)
                     {

@@ -142,6 +142,7 @@ namespace GREEN_ISLAND {
 					(map1[in_x1 + px_miny * MapInfo[0]] >= 200 && map1[in_x1 + px_miny * MapInfo[0]] <= 219) ||
 					(map1[in_x2 + px_miny * MapInfo[0]] >= 100 && map1[in_x2 + px_miny * MapInfo[0]] <= 119) ||
 					(map1[in_x2 + px_miny * MapInfo[0]] >= 200 && map1[in_x2 + px_miny * MapInfo[0]] <= 219) ||
+					(map1[in_x1 + px_miny * MapInfo[0]] >= 600 && map1[in_x1 + px_miny * MapInfo[0]] <= 619) ||
 					(map1[in_x2 + px_miny * MapInfo[0]] >= 600 && map1[in_x2 + px_miny * MapInfo[0]] <= 619)) {
 					
 						// Snaps the feet to the top of the landed row; the row index counts down

@@ -728,10 +728,10 @@ namespace GREEN_ISLAND
 			{
 				if(mgc_e[j*10]==1)
 				{
-					// Only type 4010 shots are drawn and moved. For any other type cnt2 stays 0,
-					// which gives a zero-width hitbox, unless an earlier shot in the same frame
-					// set it.
-					if(mgc_e[j*10+9]==4010)
+					// Only type 1061 shots (the type e_shot_set creates) are drawn and moved. For
+					// any other type cnt2 stays 0, which gives a zero-width hitbox, unless an
+					// earlier shot in the same frame set it.
+					if(mgc_e[j*10+9]==1061)
 					{
 						cnt2 = 32;
 						BltRect(50,(mgc_e[j*10+1]>>16)-d_x,-(mgc_e[j*10+2]>>16)+DISPLY_HEIGHT-32-d_y,
@@ -777,35 +777,35 @@ namespace GREEN_ISLAND
 			}
 		}
 		/// <summary>
-		/// Enemy jump and fall step on a 20-stride record with a 20-column, 16-row map, unlike the
-		/// item code, which uses MapInfo.
+		/// Enemy jump and fall step on the enemy record, with the map's size taken from MapInfo as
+		/// in the item code.
 		/// </summary>
 		protected static void enmjmp(int i)
 		{
 			int j;
 			int j1;
 			int cnt,cnt1,cnt2,cnt3;
-			if(enemy[3+i*20]==1)j1=16;else if(enemy[3+i*20]==2)j1=24;else j1=16;
-			if(enemy[13+i*20]==10)
+			if(enemy[3+i*enm_data[2]]==1)j1=16;else if(enemy[3+i*enm_data[2]]==2)j1=24;else j1=16;
+			if(enemy[13+i*enm_data[2]]==10)
 			{
-				cnt = (int)(enemy[1+i*20]+32)/32;
-				cnt1 = (int)(enemy[1+i*20]+j1)/32;
-				cnt2 = (int)(enemy[1+i*20]+j1)/32;
-				cnt3 = 16-(int)(enemy[2+i*20]+28)/32;
-				if(map1[cnt1+cnt3*20]<arm_renge_max || map1[cnt1+cnt3*20]>119)
+				cnt = (int)(enemy[1+i*enm_data[2]]+32)/32;
+				cnt1 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
+				cnt2 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
+				cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]+28)/32;
+				if(map1[cnt1+cnt3*MapInfo[0]]<arm_renge_max || map1[cnt1+cnt3*MapInfo[0]]>119)
 				{
-					if(map1[cnt2+cnt3*20]<arm_renge_max || map1[cnt2+cnt3*20]>119)
+					if(map1[cnt2+cnt3*MapInfo[0]]<arm_renge_max || map1[cnt2+cnt3*MapInfo[0]]>119)
 					{
-						if(map1[cnt1+cnt3*20]<200 || map1[cnt1+cnt3*20]>219)
+						if(map1[cnt1+cnt3*MapInfo[0]]<200 || map1[cnt1+cnt3*MapInfo[0]]>219)
 						{
-							if(map1[cnt2+cnt3*20]<200 || map1[cnt2+cnt3*20]>219)
+							if(map1[cnt2+cnt3*MapInfo[0]]<200 || map1[cnt2+cnt3*MapInfo[0]]>219)
 							{
-								if(map1[cnt1+cnt3*20]<600 || map1[cnt1+cnt3*20]>619)
+								if(map1[cnt1+cnt3*MapInfo[0]]<600 || map1[cnt1+cnt3*MapInfo[0]]>619)
 								{
-									if(map1[cnt2+cnt3*20]<600 || map1[cnt2+cnt3*20]>619)
+									if(map1[cnt2+cnt3*MapInfo[0]]<600 || map1[cnt2+cnt3*MapInfo[0]]>619)
 									{
-										enemy[13+i*20]=0;
-										enemy[12+i*20]=0;
+										enemy[13+i*enm_data[2]]=0;
+										enemy[12+i*enm_data[2]]=0;
 									}else{
 										return;
 									}
@@ -825,63 +825,63 @@ namespace GREEN_ISLAND
 					return;
 				}
 			}
-			enemy[12+i*20]++;
-			if(enemy[12+i*20]>=10)
+			enemy[12+i*enm_data[2]]++;
+			if(enemy[12+i*enm_data[2]]>=10)
 			{
-				enemy[12+i*20]=0;
-				enemy[13+i*20]=enemy[13+i*20]-3;
-				if(enemy[13+i*20]<=2 && enemy[13+i*20]>-2)
+				enemy[12+i*enm_data[2]]=0;
+				enemy[13+i*enm_data[2]]=enemy[13+i*enm_data[2]]-3;
+				if(enemy[13+i*enm_data[2]]<=2 && enemy[13+i*enm_data[2]]>-2)
 				{
-					enemy[13+i*20]=-3;
+					enemy[13+i*enm_data[2]]=-3;
 				}
-				if(enemy[13+i*20]<-8)
+				if(enemy[13+i*enm_data[2]]<-8)
 				{
-					enemy[13+i*20]=-8;
+					enemy[13+i*enm_data[2]]=-8;
 				}
 			}
-			j=enemy[13+i*20];
+			j=enemy[13+i*enm_data[2]];
 			// Near the right edge a fall is frozen so that no map column past the bounds is
 			// probed.
-			if(enemy[1+i*20]>630-j1-j1 && enemy[13+i*20]<0){
+			if(enemy[1+i*enm_data[2]]>630-j1-j1 && enemy[13+i*enm_data[2]]<0){
 				j=0;
 			}
 			// The cube gives a signed speed; at the cap of -8 that is 512/25 = 20 px of drop per
 			// step.
 			j = (-j)*(-j)*(-j);
-			enemy[2+i*20] = enemy[2+i*20] - (int)(j/25);
-			cnt1 = (int)(enemy[1+i*20]+j1)/32;
-			cnt2 = (int)(enemy[1+i*20]+j1)/32;
-			cnt3 = 16-(int)(enemy[2+i*20]+28)/32;
-			if(enemy[2+i*20]>DISPLY_HEIGHT){
+			enemy[2+i*enm_data[2]] = enemy[2+i*enm_data[2]] - (int)(j/25);
+			cnt1 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
+			cnt2 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
+			cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]+28)/32;
+			if(enemy[2+i*enm_data[2]]>MapInfo[3]-32){
 				return;
 			}
-			if(enemy[13+i*20]<=0)
+			if(enemy[13+i*enm_data[2]]<=0)
 			{
-				if(map1[cnt1+cnt3*20]>=arm_renge_max && map1[cnt1+cnt3*20]<=119
-				|| map1[cnt1+cnt3*20]>=200 && map1[cnt1+cnt3*20]<=219
-				|| map1[cnt1+cnt3*20]>=600 && map1[cnt1+cnt3*20]<=619
-				|| map1[cnt2+cnt3*20]>=600 && map1[cnt2+cnt3*20]<=619)
+				if(map1[cnt1+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt1+cnt3*MapInfo[0]]<=119
+				|| map1[cnt1+cnt3*MapInfo[0]]>=200 && map1[cnt1+cnt3*MapInfo[0]]<=219
+				|| map1[cnt1+cnt3*MapInfo[0]]>=600 && map1[cnt1+cnt3*MapInfo[0]]<=619
+				|| map1[cnt2+cnt3*MapInfo[0]]>=600 && map1[cnt2+cnt3*MapInfo[0]]<=619)
 				{
 					// The enemy lands 16 px below the top of the tile it reached.
-					enemy[2+i*20]=(16-cnt3)*32-16;
-					enemy[13+i*20]=10;
+					enemy[2+i*enm_data[2]]=(MapInfo[1]-cnt3)*32-16;
+					enemy[13+i*enm_data[2]]=10;
 				}
 			}else{
-				if(enemy[1+i*20]<630-j1-j1)
+				if(enemy[1+i*enm_data[2]]<630-j1-j1)
 				{
-					cnt=(int)(enemy[1+i*20]+j1)/32;
-					cnt3 = 16-(int)(enemy[2+i*20]-j/25+16+48)/32;
-					if(map1[cnt+cnt3*20]>=arm_renge_max && map1[cnt+cnt3*20]<=119
-					|| map1[cnt+cnt3*20]>=200 && map1[cnt+cnt3*20]<=219)
+					cnt=(int)(enemy[1+i*enm_data[2]]+j1)/32;
+					cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]-j/25+16+48)/32;
+					if(map1[cnt+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt+cnt3*MapInfo[0]]<=119
+					|| map1[cnt+cnt3*MapInfo[0]]>=200 && map1[cnt+cnt3*MapInfo[0]]<=219)
 					{
-						enemy[13+i*20]=-3;
-						enemy[12+i*20]=0;
+						enemy[13+i*enm_data[2]]=-3;
+						enemy[12+i*enm_data[2]]=0;
 					}
 				}
 			}
-			if(enemy[2+i*20]<=-14)
+			if(enemy[2+i*enm_data[2]]<=-14)
 			{
-				enemy[i*20]=0;
+				enemy[i*enm_data[2]]=0;
 			}
 		}
 		/// <summary>

@@ -56,12 +56,11 @@ namespace GREEN_ISLAND
 				{
 					if (pshotf2[ik * 10 + 0 + 2] == 0)
 					{
-						// The offset ja is added to the sine term only, so the ring can come out
-						// skewed rather than simply turned. Speed ii multiplies the funcSin and
+						// The offset ja turns the whole ring. Speed ii multiplies the funcSin and
 						// funcCos results directly, so their scale sets the speed per frame in
 						// fixed point.
 						pshotf2[ik * 10 + 0] = funcSin(il + ja) * ii;
-						pshotf2[ik * 10 + 1] = funcCos(il) * ii;
+						pshotf2[ik * 10 + 1] = funcCos(il + ja) * ii;
 						pshotf2[ik * 10 + 2] = 1;
 						pshotf2[ik * 10 + 3] = 1;
 						pshotf2[ik * 10 + 4] = 0;

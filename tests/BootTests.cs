@@ -19,6 +19,8 @@ namespace GREEN_ISLAND.Tests
 			Assert.Equal(1, BootFlags[121]);
 			Assert.Equal(1105959, BootFlags[201]);
 			Assert.Equal(99, BootFlags[301]);
+			Assert.Equal(1105959, BootFlags[300]);
+			Assert.Equal(99, BootFlags[400]);
 			Assert.Equal(64, BootFlags[60]);
 		}
 
@@ -48,6 +50,7 @@ namespace GREEN_ISLAND.Tests
 			Assert.Equal(0, funcCos(90));
 			Assert.Equal(-65536, funcCos(180));
 			Assert.Equal(0, funcCos(270));
+			Assert.Equal(65536, funcCos(-360));
 			Assert.InRange(funcSin(45), 46300, 46400);
 			Assert.InRange(funcSin(-90), -65536, -65500);
 		}

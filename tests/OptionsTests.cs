@@ -74,6 +74,7 @@ namespace GREEN_ISLAND.Tests
 			Flags[201] = 1000100;
 			Flags[301] = 3;
 			Flags[401] = 1;
+			Flags[500] = 1;
 			Menu(5);
 			Frames("1:Start Select", "1:");
 			Press("Up", 1);
@@ -82,6 +83,9 @@ namespace GREEN_ISLAND.Tests
 			Assert.Equal(1105959, config[201]);
 			Assert.Equal(99, config[301]);
 			Assert.Equal(0, config[401]);
+			Assert.Equal(1105959, config[300]);
+			Assert.Equal(99, config[400]);
+			Assert.Equal(0, config[500]);
 		}
 
 		[Fact]

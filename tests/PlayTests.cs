@@ -151,6 +151,44 @@ namespace GREEN_ISLAND.Tests
 		}
 
 		[Fact]
+		public void PlatformsAndShotsInPlay()
+		{
+			Unlock(2, 2);
+			Menu(0);
+			Frames("185:");
+			Assert.Equal(1, Sn);
+			int[] player = Get<int[]>("player");
+			int[] map = Get<int[]>("map1");
+
+			// A 600 platform under the left foot column only holds the player.
+			map[5 + 70 * 20] = 600;
+			player[0] = 176;
+			player[1] = 200;
+			Frames("60:");
+			Assert.Equal(160, player[1]);
+
+			// An enemy shot flies on and is freed past the screen edge.
+			int[] shot = Get<int[]>("mgc_e");
+			e_shot_set(1061, 0, 100, 300);
+			Frames("10:");
+			Assert.True((shot[1] >> 16) > 100);
+			Frames("140:");
+			Assert.Equal(0, shot[0]);
+
+			// A falling enemy in the second slot lands on the floor in its own record.
+			int[] enemy = Get<int[]>("enemy");
+			int stride = Get<int[]>("enm_data")[2];
+			enemy[1 + stride] = 200;
+			enemy[2 + stride] = 100;
+			enemy[3 + stride] = 1;
+			enemy[13 + stride] = -3;
+			for (int i = 0; i < 60; i++) enmjmp(1);
+			Assert.Equal(16, enemy[2 + stride]);
+			Assert.Equal(10, enemy[13 + stride]);
+			Title();
+		}
+
+		[Fact]
 		public void DemoPlayRunsTheBuiltInReplayToTheClear()
 		{
 			Unlock(1, 1);

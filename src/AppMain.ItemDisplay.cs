@@ -144,9 +144,9 @@ namespace GREEN_ISLAND
 			int ii = 0;
 			int ij = 0;
 			
-			// type / arm_renge_max is the item's row (ix in item_disp), and type % arm_renge_max
+			// type / 100 is the item's row (ix in item_disp), and type % 100
 			// is its column (ik). Row-5 items are packed from slot 0 upward.
-			ij = type / arm_renge_max;
+			ij = type / 100;
 			if (ij == 5)
 			{
 				ii = 0;
@@ -200,7 +200,7 @@ namespace GREEN_ISLAND
 		}
 		/// <summary>
 		/// Returns 0 if item_wk holds a live record (5 ints per record) matching map1, map2 and the
-		/// current stage, and 1 otherwise. Only the first arm_renge_max records are searched, and
+		/// current stage, and 1 otherwise. Only the first 100 records are searched, and
 		/// g_num is not part of the match.
 		/// </summary>
 		protected static int item_sonzai(int map1, int map2)
@@ -208,7 +208,7 @@ namespace GREEN_ISLAND
 			int ii;
 			int ij = 1;
 
-			for (ii = 0; ii < arm_renge_max; ii++)
+			for (ii = 0; ii < 100; ii++)
 			{
 				if (item_wk[ii * 5 + 0] == 1 && item_wk[1 + ii * 5] == map1 && item_wk[2 + ii * 5] == map2 && item_wk[3 + ii * 5] == stage)
 				{
@@ -238,8 +238,8 @@ namespace GREEN_ISLAND
 			{
 				if (item[ii * item_data[2] + 0] == 1)
 				{
-					ik = item[3 + ii * item_data[2]] % arm_renge_max;
-					ix = item[3 + ii * item_data[2]] / arm_renge_max;
+					ik = item[3 + ii * item_data[2]] % 100;
+					ix = item[3 + ii * item_data[2]] / 100;
 
 					ja = item[1 + ii * item_data[2]];
 					jb = -item[2 + ii * item_data[2]] + MapInfo[3];
@@ -603,8 +603,8 @@ namespace GREEN_ISLAND
 										{
 											if (item[jk * item_data[2]] != 0)
 											{
-												je = item[jk * item_data[2] + 3] % arm_renge_max;
-												jc = item[jk * item_data[2] + 3] / arm_renge_max;
+												je = item[jk * item_data[2] + 3] % 100;
+												jc = item[jk * item_data[2] + 3] / 100;
 												switch (ix)
 												{
 													case 2:
@@ -795,8 +795,8 @@ namespace GREEN_ISLAND
 									{
 										if (item[jk * item_data[2]] != 0)
 										{
-											je = item[jk * item_data[2] + 3] % arm_renge_max;
-											jc = item[jk * item_data[2] + 3] / arm_renge_max;
+											je = item[jk * item_data[2] + 3] % 100;
+											jc = item[jk * item_data[2] + 3] / 100;
 											if ((jc == 10 && je == 7)
 											|| (jc == 2 || jc == 3 || jc == 4 || jc == 5 || jc == 6))
 											{
@@ -853,8 +853,8 @@ namespace GREEN_ISLAND
 								{
 									if (item[jk * item_data[2]] != 0)
 									{
-										je = item[jk * item_data[2] + 3] % arm_renge_max;
-										jc = item[jk * item_data[2] + 3] / arm_renge_max;
+										je = item[jk * item_data[2] + 3] % 100;
+										jc = item[jk * item_data[2] + 3] / 100;
 										// Doors open when any switch of the same column is pulsed.
 										// They are turned into type 900+ik or 800+ik, so their row
 										// changes and they are not matched here again.

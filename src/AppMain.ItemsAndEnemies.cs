@@ -29,8 +29,8 @@ namespace GREEN_ISLAND
 			// item or player is below it; otherwise it starts falling with speed -1.
 			if(item[i*item_data[2]+4]==10)
 			{
-				if(map1[cnt+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt+cnt3*MapInfo[0]]<=299
-				|| map1[cnt2+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt2+cnt3*MapInfo[0]]<=299
+				if(map1[cnt+cnt3*MapInfo[0]]>=100 && map1[cnt+cnt3*MapInfo[0]]<=299
+				|| map1[cnt2+cnt3*MapInfo[0]]>=100 && map1[cnt2+cnt3*MapInfo[0]]<=299
 				|| (map1[cnt+cnt3*MapInfo[0]]>=600 && map1[cnt+cnt3*MapInfo[0]]<=619
 				|| map1[cnt2+cnt3*MapInfo[0]]>=600 && map1[cnt2+cnt3*MapInfo[0]]<=619))
 				{
@@ -90,8 +90,8 @@ namespace GREEN_ISLAND
 			}
 			if(item[i*item_data[2]+4]<=0)
 			{
-				if(map1[cnt1+cnt5*MapInfo[0]]>=arm_renge_max && map1[cnt1+cnt5*MapInfo[0]]<=299
-				|| map1[cnt4+cnt5*MapInfo[0]]>=arm_renge_max && map1[cnt4+cnt5*MapInfo[0]]<=299
+				if(map1[cnt1+cnt5*MapInfo[0]]>=100 && map1[cnt1+cnt5*MapInfo[0]]<=299
+				|| map1[cnt4+cnt5*MapInfo[0]]>=100 && map1[cnt4+cnt5*MapInfo[0]]<=299
 				|| (map1[cnt1+cnt5*MapInfo[0]]>=600 && map1[cnt1+cnt5*MapInfo[0]]<=619
 				|| map1[cnt4+cnt5*MapInfo[0]]>=600 && map1[cnt4+cnt5*MapInfo[0]]<=619))
 				{
@@ -106,11 +106,11 @@ namespace GREEN_ISLAND
 						return;
 					}
 				}
-			} else if (map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=arm_renge_max
+			} else if (map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
 					&& map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
 			        || map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
 					&& map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
-					|| map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=arm_renge_max
+					|| map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
 					&& map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
 					|| map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
 					&& map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
@@ -141,7 +141,7 @@ namespace GREEN_ISLAND
 			{
 				if(item[j*item_data[2]]==1)
 				{
-					i=item[3+j*item_data[2]]/arm_renge_max;
+					i=item[3+j*item_data[2]]/100;
 					switch(i)
 					{
 						case 2:case 3:case 4:case 5:case 6:
@@ -167,21 +167,21 @@ namespace GREEN_ISLAND
 		/// </summary>
 		protected static int item_up_Isitem(int item_index)
 		{
-			int i,tmp1,arm_renge;
+			int i,tmp1,group;
 			var lx = item[1+item_index*item_data[2]];
 			var ly = item[2+item_index*item_data[2]];
 			for(i=0;i<item_data[1];i++)
 			{
 				if(item[i*item_data[2]]==1)
 				{
-					tmp1=item[3+i*item_data[2]]%arm_renge_max;
-					arm_renge=item[3+i*item_data[2]]/arm_renge_max;
+					tmp1=item[3+i*item_data[2]]%100;
+					group=item[3+i*item_data[2]]/100;
 					// Only these type/variant pairs can carry other things: group 2 or 3 with
 					// variant 1–4, any of group 8, and group 10 with variant 7.
-					if(arm_renge==2 &&tmp1>=1 &&tmp1<=4
-					||arm_renge==3 &&tmp1>=1 &&tmp1<=4
-					||arm_renge==8
-					||arm_renge==10 && tmp1==7)
+					if(group==2 &&tmp1>=1 &&tmp1<=4
+					||group==3 &&tmp1>=1 &&tmp1<=4
+					||group==8
+					||group==10 && tmp1==7)
 					{
 						// The base band spans from item y+27 to y+32 and is tested against the
 						// falling item's bottom 10 px, so an item counts as standing only near the
@@ -225,17 +225,17 @@ namespace GREEN_ISLAND
 		/// </summary>
 		protected static int item_up()
 		{
-			int i,arm_renge,tmp1;
+			int i,group,tmp1;
 			for(i=0;i<item_data[1];i++)
 			{
 				if(item[i*item_data[2]]==1)
 				{
-					tmp1=item[3+i*item_data[2]]%arm_renge_max;
-					arm_renge=item[3+i*item_data[2]]/arm_renge_max;
-					if(arm_renge==2 &&tmp1>=1 &&tmp1<=4
-					||arm_renge==3 &&tmp1>=1 &&tmp1<=4
-					||arm_renge==8
-					||arm_renge==10 && tmp1==7)
+					tmp1=item[3+i*item_data[2]]%100;
+					group=item[3+i*item_data[2]]/100;
+					if(group==2 &&tmp1>=1 &&tmp1<=4
+					||group==3 &&tmp1>=1 &&tmp1<=4
+					||group==8
+					||group==10 && tmp1==7)
 					{
 						if(
 							item[1+i*item_data[2]]<player[0]+22
@@ -259,9 +259,9 @@ namespace GREEN_ISLAND
 				{
 					// A shot only acts as a platform when neither of the player's foot columns is
 					// inside a solid tile range at that height.
-					if(map1_item_j(player[0]+10,((pshot[2+i*10])>>16) + 63)<arm_renge_max || map1_item_j(player[0]+10,((pshot[2+i*10])>>16) + 63)>220)
+					if(map1_item_j(player[0]+10,((pshot[2+i*10])>>16) + 63)<100 || map1_item_j(player[0]+10,((pshot[2+i*10])>>16) + 63)>220)
 					{
-						if(map1_item_j(player[0]+22,((pshot[2+i*10])>>16) + 63)<arm_renge_max || map1_item_j(player[0]+22,((pshot[2+i*10])>>16) + 63)>220)
+						if(map1_item_j(player[0]+22,((pshot[2+i*10])>>16) + 63)<100 || map1_item_j(player[0]+22,((pshot[2+i*10])>>16) + 63)>220)
 						{
 							tmp1 = pshot[7+i*10];
 							if(tmp1==1 &&
@@ -289,16 +289,16 @@ namespace GREEN_ISLAND
 		/// </summary>
 		protected static int item_up2()
 		{
-			int i,arm_renge,tmp1;
+			int i,group,tmp1;
 			for(i=0;i<item_data[1];i++)
 			{
 				if(item[i*item_data[2]]==1)
 				{
-					tmp1=item[3+i*item_data[2]]%arm_renge_max;
-					arm_renge=item[3+i*item_data[2]]/arm_renge_max;
-					if(arm_renge==3 &&tmp1>=1 &&tmp1<=4
-					||arm_renge==8
-					||arm_renge==10 && tmp1==7)
+					tmp1=item[3+i*item_data[2]]%100;
+					group=item[3+i*item_data[2]]/100;
+					if(group==3 &&tmp1>=1 &&tmp1<=4
+					||group==8
+					||group==10 && tmp1==7)
 					{
 						if(
 							item[1+i*item_data[2]]<player[0]+22
@@ -326,13 +326,13 @@ namespace GREEN_ISLAND
 		/// </summary>
 		protected static int item_event()
 		{
-			int i,j,arm_renge;
+			int i,j,hit;
 			j=0;
 			for(i=0;i<item_data[1];i++)
 			{
 				if(item[i*item_data[2]]==1)
 				{
-					arm_renge=0;
+					hit=0;
 					if(item[1+i*item_data[2]]<player[0]+22
 						&&
 						player[0]+10<item[1+i*item_data[2]]+32
@@ -344,14 +344,14 @@ namespace GREEN_ISLAND
 						player[14]==10
 					)
 					{
-						arm_renge=1;
+						hit=1;
 						// Touching any item clears player[18] whatever the outcome.
 						player[18]=0;
 					}
-					if(arm_renge==1 && item[i*item_data[2]+7]==0)
+					if(hit==1 && item[i*item_data[2]+7]==0)
 					{
 						// This indexes with a stride of 10, not item_data[2].
-						if(item[i*10+3]<arm_renge_max || item[i*10+3]>220){
+						if(item[i*10+3]<100 || item[i*10+3]>220){
 							break;
 						}
 						j=1;
@@ -381,12 +381,12 @@ namespace GREEN_ISLAND
 					enemy[j*enm_data[2]]=1;
 					enemy[1+j*enm_data[2]]=x;
 					enemy[2+j*enm_data[2]]=y;
-					// The type packs the group (type/arm_renge_max) and the sprite row
-					// (type%arm_renge_max).
-					i=type/arm_renge_max;
-					var arm_renge = (type)%arm_renge_max;
+					// The type packs the group (type/100) and the sprite row
+					// (type%100).
+					i=type/100;
+					var row = type%100;
 					enemy[3+j*enm_data[2]]=i;
-					enemy[4+j*enm_data[2]]=arm_renge;
+					enemy[4+j*enm_data[2]]=row;
 					enemy[5+j*enm_data[2]]=1;
 					enemy[6+j*enm_data[2]]=0;
 					enemy[7+j*enm_data[2]]=0;
@@ -440,10 +440,10 @@ namespace GREEN_ISLAND
 					enemy[j*enm_data[2]]=1;
 					enemy[1+j*enm_data[2]]=x;
 					enemy[2+j*enm_data[2]]=y;
-					i=type/arm_renge_max;
-					var arm_renge = (type)%arm_renge_max;
+					i=type/100;
+					var row = type%100;
 					enemy[3+j*enm_data[2]]=i;
-					enemy[4+j*enm_data[2]]=arm_renge;
+					enemy[4+j*enm_data[2]]=row;
 					enemy[5+j*enm_data[2]]=1;
 					enemy[6+j*enm_data[2]]=0;
 					enemy[7+j*enm_data[2]]=0;
@@ -618,7 +618,7 @@ namespace GREEN_ISLAND
 						enemy[7+j*enm_data[2]]--;
 						if(enemy[9+j*enm_data[2]]==0)
 						{
-							if(map1_item_j(enemy[1+j*enm_data[2]]-4,enemy[2+j*enm_data[2]]+2)<arm_renge_max
+							if(map1_item_j(enemy[1+j*enm_data[2]]-4,enemy[2+j*enm_data[2]]+2)<100
 							|| map1_item_j(enemy[1+j*enm_data[2]]-4,enemy[2+j*enm_data[2]]+2)>119)
 							{
 								if( map1_item_j(enemy[1+j*enm_data[2]]-4,enemy[2+j*enm_data[2]]+2)<200
@@ -628,7 +628,7 @@ namespace GREEN_ISLAND
 								}
 							}
 						}else{
-							if(map1_item_j(enemy[1+j*enm_data[2]]+size+4,enemy[2+j*enm_data[2]]+2)<arm_renge_max
+							if(map1_item_j(enemy[1+j*enm_data[2]]+size+4,enemy[2+j*enm_data[2]]+2)<100
 							|| map1_item_j(enemy[1+j*enm_data[2]]+size+4,enemy[2+j*enm_data[2]]+2)>119)
 							{
 								if( map1_item_j(enemy[1+j*enm_data[2]]+size+4,enemy[2+j*enm_data[2]]+2)<200
@@ -792,9 +792,9 @@ namespace GREEN_ISLAND
 				cnt1 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
 				cnt2 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
 				cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]+28)/32;
-				if(map1[cnt1+cnt3*MapInfo[0]]<arm_renge_max || map1[cnt1+cnt3*MapInfo[0]]>119)
+				if(map1[cnt1+cnt3*MapInfo[0]]<100 || map1[cnt1+cnt3*MapInfo[0]]>119)
 				{
-					if(map1[cnt2+cnt3*MapInfo[0]]<arm_renge_max || map1[cnt2+cnt3*MapInfo[0]]>119)
+					if(map1[cnt2+cnt3*MapInfo[0]]<100 || map1[cnt2+cnt3*MapInfo[0]]>119)
 					{
 						if(map1[cnt1+cnt3*MapInfo[0]]<200 || map1[cnt1+cnt3*MapInfo[0]]>219)
 						{
@@ -857,7 +857,7 @@ namespace GREEN_ISLAND
 			}
 			if(enemy[13+i*enm_data[2]]<=0)
 			{
-				if(map1[cnt1+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt1+cnt3*MapInfo[0]]<=119
+				if(map1[cnt1+cnt3*MapInfo[0]]>=100 && map1[cnt1+cnt3*MapInfo[0]]<=119
 				|| map1[cnt1+cnt3*MapInfo[0]]>=200 && map1[cnt1+cnt3*MapInfo[0]]<=219
 				|| map1[cnt1+cnt3*MapInfo[0]]>=600 && map1[cnt1+cnt3*MapInfo[0]]<=619
 				|| map1[cnt2+cnt3*MapInfo[0]]>=600 && map1[cnt2+cnt3*MapInfo[0]]<=619)
@@ -871,7 +871,7 @@ namespace GREEN_ISLAND
 				{
 					cnt=(int)(enemy[1+i*enm_data[2]]+j1)/32;
 					cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]-j/25+16+48)/32;
-					if(map1[cnt+cnt3*MapInfo[0]]>=arm_renge_max && map1[cnt+cnt3*MapInfo[0]]<=119
+					if(map1[cnt+cnt3*MapInfo[0]]>=100 && map1[cnt+cnt3*MapInfo[0]]<=119
 					|| map1[cnt+cnt3*MapInfo[0]]>=200 && map1[cnt+cnt3*MapInfo[0]]<=219)
 					{
 						enemy[13+i*enm_data[2]]=-3;
@@ -885,7 +885,7 @@ namespace GREEN_ISLAND
 			}
 		}
 		/// <summary>
-		/// Returns the tile value at a pixel position, or arm_renge_max+1 (a solid marker) for
+		/// Returns the tile value at a pixel position, or 101 (a solid marker) for
 		/// negative x or when a carrier item covers the point. Rows above the map are clamped to
 		/// the top row.
 		/// </summary>
@@ -897,26 +897,26 @@ namespace GREEN_ISLAND
 			if(cnt2<=0)cnt2=0;
 			if(x<0)
 			{
-				ret=arm_renge_max+1;
+				ret=101;
 				return ret;
 			}
 			ret = map1[cnt+cnt2*MapInfo[0]];
-			var arm_renge=0;
+			var group=0;
 			var tmp1=0;
 			var i=0;
 			for(i=0;i<item_data[1];i++)
 			{
 				if(item[i*item_data[2]]==1)
 				{
-					tmp1=item[3+i*item_data[2]]%arm_renge_max;
-					arm_renge=item[3+i*item_data[2]]/arm_renge_max;
+					tmp1=item[3+i*item_data[2]]%100;
+					group=item[3+i*item_data[2]]/100;
 					if(item[1+i*item_data[2]]<x && x<item[1+i*item_data[2]]+(item_data[0]-1) && item[2+i*item_data[2]]<y && y<item[2+i*item_data[2]]+item_data[0])
 					{
-						if(arm_renge==3 &&tmp1>=1 &&tmp1<=4
-						||arm_renge==8
-						||arm_renge==10 && tmp1==7)
+						if(group==3 &&tmp1>=1 &&tmp1<=4
+						||group==8
+						||group==10 && tmp1==7)
 						{
-					        ret=arm_renge_max+1;
+					        ret=101;
 					        break;
 						}
 					}
@@ -930,10 +930,10 @@ namespace GREEN_ISLAND
 		/// </summary>
 		protected static int map1_item_j_Isitem(int x,int y,int item_index)
 		{
-			int i,tmp1,cnt,cnt2,arm_renge,ret;
+			int i,tmp1,cnt,cnt2,group,ret;
 			if(x<0)
 			{
-				ret=arm_renge_max+1;
+				ret=101;
 				return ret;
 			}
 			cnt = (int)(x/32);
@@ -944,15 +944,15 @@ namespace GREEN_ISLAND
 			{
 				if(item[i*item_data[2]]==1 && item_index!=i)
 				{
-					tmp1=item[3+i*item_data[2]]%arm_renge_max;
-					arm_renge=item[3+i*item_data[2]]/arm_renge_max;
+					tmp1=item[3+i*item_data[2]]%100;
+					group=item[3+i*item_data[2]]/100;
 					if(item[1+i*item_data[2]]<x && x<item[1+i*item_data[2]]+(item_data[0]-1) && item[2+i*item_data[2]]<y && y<item[2+i*item_data[2]]+item_data[0])
 					{
-						if(arm_renge==3 &&tmp1>=1 &&tmp1<=4
-						||arm_renge==8
-						||arm_renge==10 && tmp1==7)
+						if(group==3 &&tmp1>=1 &&tmp1<=4
+						||group==8
+						||group==10 && tmp1==7)
 						{
-					        ret=arm_renge_max+1;
+					        ret=101;
 					        break;
 						}
 					}

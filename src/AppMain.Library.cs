@@ -799,9 +799,9 @@ namespace GREEN_ISLAND
         {
 
             int ret =0;
-            // The inputs are scaled by BMPBUFF_MAX so that MOTatanSub's small-magnitude cutoff is
+            // The inputs are scaled by 256 so that MOTatanSub's small-magnitude cutoff is
             // cleared. Y is negated to turn screen-down into math-up.
-            ret=MOTatan(posX*BMPBUFF_MAX,posY*-1*BMPBUFF_MAX);
+            ret=MOTatan(posX*256,posY*-1*256);
 
             return ret;
         }
@@ -836,13 +836,13 @@ namespace GREEN_ISLAND
                     rad=2048-rad;
                     // When the reflected index reaches the end of the table, this returns exactly
                     // 1.0.
-                    if(SAVEBUFF>rad) return Sintable[rad];
+                    if(Sintable.Length>rad) return Sintable[rad];
                     return 65536;
                 case 2048:
                     return -Sintable[rad-2048];
                 case 3072:
                     rad=4096-rad;
-                    if(SAVEBUFF>rad) return -Sintable[rad];
+                    if(Sintable.Length>rad) return -Sintable[rad];
                     return -65536;
                 default:
                     return -1;
@@ -863,7 +863,7 @@ namespace GREEN_ISLAND
                     return -Sintable[rad-1024];
                 case 2048:
                     rad=3072-rad;
-                    if(SAVEBUFF>rad) return -Sintable[rad];
+                    if(Sintable.Length>rad) return -Sintable[rad];
                     return -65536;
                 case 3072:
                     return Sintable[rad-3072];
@@ -895,9 +895,9 @@ namespace GREEN_ISLAND
         protected static int MOTatanSub(int posX,int posY)
         {
             int ret = 0;
-            // Components smaller than BMPBUFF_MAX in x give 0, and a zero y gives a quarter turn.
+            // Components smaller than 256 in x give 0, and a zero y gives a quarter turn.
             // Both guard against division by zero in wariai below.
-            if(BMPBUFF_MAX>abs(posX))
+            if(256>abs(posX))
             {
                 return 0;
             }
@@ -920,15 +920,15 @@ namespace GREEN_ISLAND
 
             if(x>y)
             {
-                int wariai = x/BMPBUFF_MAX;
-                // The smaller component times 4, divided by the larger over BMPBUFF_MAX, indexes
+                int wariai = x/256;
+                // The smaller component times 4, divided by the larger over 256, indexes
                 // the table. When x is larger, the result is taken from 16384.
                 ret =AtanTable[(y*4)/wariai];
                 ret = 16384-ret;
             }
             else
             {
-                int wariai = y/BMPBUFF_MAX;
+                int wariai = y/256;
                 ret=AtanTable[(x*4)/wariai];
             }
             return ret;

@@ -433,7 +433,7 @@ namespace GREEN_ISLAND
 		
 		
 		protected static void title_init_save_data(){
-			gameflag2[0] = BMPBUFF_MAX;
+			gameflag2[0] = 256;
 			gameflag2[1] = 48;
 			
 			if (gameflag[126]   == 1){

@@ -21,8 +21,8 @@ namespace GREEN_ISLAND
         {
             int ax = 0;
             int ay = 0;
-            int @by = 0;
-            int cx = 0;
+            int variant = 0;
+            int group = 0;
             ax = x / 32;
             // The map rows are stored top-down while y counts upward. A negative row is clamped to
             // 0.
@@ -45,12 +45,12 @@ namespace GREEN_ISLAND
                 if (item[i * item_data[2]] == 1)
                 {
                     // An item's type value packs a group (the quotient) and a variant (the
-                    // remainder) using arm_renge_max.
-                    @by = item[3 + i * item_data[2]] % arm_renge_max;
-                    cx = item[3 + i * (item_data[2])] / arm_renge_max;
+                    // remainder) of a division by 100.
+                    variant = item[3 + i * item_data[2]] % 100;
+                    group = item[3 + i * (item_data[2])] / 100;
                     if (item[1 + i * (item_data[2])] < x && x < item[1 + i * (item_data[2])] + (item_data[0] - 1) && item[2 + i * item_data[2]] < y && y < item[2 + i * (item_data[2])] + item_data[0])
                     {
-                        if (cx == 3 && @by >= 1 && @by <= 4 || cx == 8 || cx == 10 && @by == 7)
+                        if (group == 3 && variant >= 1 && variant <= 4 || group == 8 || group == 10 && variant == 7)
                         {
                             ret = 101;
                             break;
@@ -197,9 +197,9 @@ namespace GREEN_ISLAND
             }
             if (kane[6 + i * 10] <= 0)
             {
-                // Tiles in range arm_renge_max..299 or 600..619 stop a falling coin. It is snapped
+                // Tiles in range 100..299 or 600..619 stop a falling coin. It is snapped
                 // onto the tile top and marked as landed.
-                if (map1[fxx + fy * 20] >= arm_renge_max && map1[fxx + fy * 20] <= 299 || map1[fxxx + fy * 20] >= arm_renge_max && map1[fxxx + fy * 20] <= 299 || map1[fxx + fy * 20] >= 600 && map1[fxx + fy * 20] <= 619 || map1[fxxx + fy * 20] >= 600 && map1[fxxx + fy * 20] <= 619)
+                if (map1[fxx + fy * 20] >= 100 && map1[fxx + fy * 20] <= 299 || map1[fxxx + fy * 20] >= 100 && map1[fxxx + fy * 20] <= 299 || map1[fxx + fy * 20] >= 600 && map1[fxx + fy * 20] <= 619 || map1[fxxx + fy * 20] >= 600 && map1[fxxx + fy * 20] <= 619)
                 {
                     kane[2 + i * 10] = (16 - fy) * 32 - 16;
                     kane[6 + i * 10] = 10;
@@ -207,9 +207,9 @@ namespace GREEN_ISLAND
             }
             else
             {
-                // A rising coin that hits a ceiling tile (arm_renge_max..119 or 200..219) starts
+                // A rising coin that hits a ceiling tile (100..119 or 200..219) starts
                 // falling at once, and the slow-down counter is reset.
-                if (map1[fxx + sentakuji * 20] >= arm_renge_max && map1[fxx + sentakuji * 20] <= 119 || map1[fxx + sentakuji * 20] >= 200 && map1[fxx + sentakuji * 20] <= 219 || map1[fxxx + sentakuji * 20] >= arm_renge_max && map1[fxxx + sentakuji * 20] <= 119 || map1[fxxx + sentakuji * 20] >= 200 && map1[fxxx + sentakuji * 20] <= 219)
+                if (map1[fxx + sentakuji * 20] >= 100 && map1[fxx + sentakuji * 20] <= 119 || map1[fxx + sentakuji * 20] >= 200 && map1[fxx + sentakuji * 20] <= 219 || map1[fxxx + sentakuji * 20] >= 100 && map1[fxxx + sentakuji * 20] <= 119 || map1[fxxx + sentakuji * 20] >= 200 && map1[fxxx + sentakuji * 20] <= 219)
                 {
                     kane[6 + i * 10] = -1;
                     kane[5 + i * 10] = 0;

@@ -23,11 +23,11 @@ namespace GREEN_ISLAND
 			// ゲームクリアボタンの表示
 			if(gameflag[128]!=0){
 				//残りの圧力石の個数表示
-				BltRect(18,20,(int)(pinSize),0,272,200,48);
+				BltRect(18,20,30,0,272,200,48);
 			}
 			if(stage!=0){
 				if(gameflag[127]==1){
-					BltRect(18,10,460,0,BMPBUFF_MAX,200,16);
+					BltRect(18,10,460,0,256,200,16);
 				}else{
 					
 					//ステージ番号の表示
@@ -39,7 +39,7 @@ namespace GREEN_ISLAND
 							//ステージ１のタイトル
 							BltRect(18,10,440,0,176,200,16);
 						}
-						if(save_data[3]>=11&&save_data[3]<=pinSize){
+						if(save_data[3]>=11&&save_data[3]<=30){
 							//ステージ２のタイトル
 							BltRect(18,10,440,0,192,200,16);
 						}
@@ -122,7 +122,7 @@ namespace GREEN_ISLAND
 			if(gameflag[132]==1){
 				if(stage!=0){
 					//ポーズメニュー
-					BltRect(18,20,(int)(pinSize),0,64,200,16);
+					BltRect(18,20,30,0,64,200,16);
 				}
 				//リプレイページの矢印
 				if(replay_load_key[0]==1){

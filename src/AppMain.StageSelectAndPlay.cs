@@ -254,7 +254,7 @@ namespace GREEN_ISLAND
             {
                 // Reached only if demo_end[1] is set above 11 from outside this method; it marks
                 // the ending as seen and returns to scene 1.
-                gameflag[arm_renge_max] = 1;
+                gameflag[100] = 1;
                 gameflag[40] = 0;
                 Set_Scene(1);
                 scene_exit = 0;
@@ -293,7 +293,7 @@ namespace GREEN_ISLAND
             // here so the next entry plays BGM 0 again.
             if (gameflag[70] == 0)
             {
-                soundSetVolumeMasterBgm(arm_renge_max);
+                soundSetVolumeMasterBgm(100);
                 soundPlayBgm(0);
             }
             gameflag[70] = 0;
@@ -305,7 +305,7 @@ namespace GREEN_ISLAND
 
             int i;
 
-            for (i = 0; i < arm_renge_max; i++)
+            for (i = 0; i < 100; i++)
             {
                 ReleaseBitmap(i);
             }
@@ -778,9 +778,8 @@ namespace GREEN_ISLAND
             }
             if (gameflag[70] == 1)
             {
-                soundSetVolumeMasterBgm(arm_renge_max);
+                soundSetVolumeMasterBgm(100);
                 // Fresh entry: the BGM is chosen by ten-stage group (1-10, 11-20, up to 41-50).
-                // The third and fourth bands use pinSize as their shared boundary.
                 if (save_data[3] <= 10 && save_data[3] != 0)
                 {
                     soundPlayBgm(1);
@@ -789,11 +788,11 @@ namespace GREEN_ISLAND
                 {
                     soundPlayBgm(2);
                 }
-                if (save_data[3] <= pinSize && save_data[3] > 20)
+                if (save_data[3] <= 30 && save_data[3] > 20)
                 {
                     soundPlayBgm(3);
                 }
-                if (save_data[3] <= 40 && save_data[3] > pinSize)
+                if (save_data[3] <= 40 && save_data[3] > 30)
                 {
                     soundPlayBgm(4);
                 }
@@ -804,7 +803,7 @@ namespace GREEN_ISLAND
             }
             else if (gameflag[128] != 0)
             {
-                soundSetVolumeMasterBgm(arm_renge_max);
+                soundSetVolumeMasterBgm(100);
             }
             else if (gameflag[71] == 0)
             {
@@ -814,35 +813,35 @@ namespace GREEN_ISLAND
 
                 if (save_data[3] == 1)
                 {
-                    soundSetVolumeMasterBgm(arm_renge_max);
+                    soundSetVolumeMasterBgm(100);
                     soundPlayBgm(1);
                     bgm_fead(0, 0, 0);
                     bgm_on = 1;
                 }
                 if (save_data[3] == 11)
                 {
-                    soundSetVolumeMasterBgm(arm_renge_max);
+                    soundSetVolumeMasterBgm(100);
                     soundPlayBgm(2);
                     bgm_fead(0, 0, 0);
                     bgm_on = 1;
                 }
                 if (save_data[3] == 21)
                 {
-                    soundSetVolumeMasterBgm(arm_renge_max);
+                    soundSetVolumeMasterBgm(100);
                     soundPlayBgm(3);
                     bgm_fead(0, 0, 0);
                     bgm_on = 1;
                 }
                 if (save_data[3] == 31)
                 {
-                    soundSetVolumeMasterBgm(arm_renge_max);
+                    soundSetVolumeMasterBgm(100);
                     soundPlayBgm(4);
                     bgm_fead(0, 0, 0);
                     bgm_on = 1;
                 }
                 if (save_data[3] == 41)
                 {
-                    soundSetVolumeMasterBgm(arm_renge_max);
+                    soundSetVolumeMasterBgm(100);
                     soundPlayBgm(5);
                     bgm_fead(0, 0, 0);
                     bgm_on = 1;
@@ -920,7 +919,7 @@ namespace GREEN_ISLAND
 
             SaveDataSet("config.sav", gameflag);
 
-            for (int i = 0; i < arm_renge_max; i++)
+            for (int i = 0; i < 100; i++)
             {
                 ReleaseBitmap(i);
             }

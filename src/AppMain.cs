@@ -514,7 +514,7 @@ namespace GREEN_ISLAND {
 	        rand=new Random();
 
 			Volume=64;
-			MasterVolume=arm_renge_max;
+			MasterVolume=100;
 
 			// サウンド初期化をここで
 			bgmplay_request=-1;

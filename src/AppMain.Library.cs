@@ -25,7 +25,7 @@ namespace GREEN_ISLAND
 
             //--------------------------
 
-            int tmp = get_anttextuer(bmpindex,ref l_uni_info);//パックTEX情報取得
+            int tmp = get_packtexture(bmpindex,ref l_uni_info);//パックTEX情報取得
             if(tmp != 0 )
             {
                 bmpindex = tmp;
@@ -127,7 +127,7 @@ namespace GREEN_ISLAND
 
 
         //パックテクスチャー情報の取得
-        protected static int get_anttextuer(int bmpindex,ref UnifiedTextureInfo texinfo)//参照
+        protected static int get_packtexture(int bmpindex,ref UnifiedTextureInfo texinfo)//参照
         {
             string fn_pt = "";
             int pt_no = 0;//なんかこの後使われると思うのでglobal参照させたほうが......
@@ -317,7 +317,7 @@ namespace GREEN_ISLAND
             int l_height	= 0;
             UnifiedTextureInfo l_uni_info= new UnifiedTextureInfo(0,0,0,0);
             //-------------------
-            if ( get_anttextuer(bmpindex,ref l_uni_info) != 0 )
+            if ( get_packtexture(bmpindex,ref l_uni_info) != 0 )
             {
                 // A packed sprite is drawn whole: its size comes from the atlas entry, and BltRect
                 // adds the atlas origin itself.
@@ -946,7 +946,7 @@ namespace GREEN_ISLAND
         }
 
     // クリアフラグ
-        protected static void ResepngmeFlag()
+        protected static void ResetGameflag()
         {
             for(int i=0;i<SAVEBUFF;i++)
             {
@@ -954,7 +954,7 @@ namespace GREEN_ISLAND
             }
         }
 
-        protected static void ResepngmeFlag2()
+        protected static void ResetGameflag2()
         {
             for(int i=0;i<SAVEBUFF;i++)
             {

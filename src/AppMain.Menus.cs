@@ -37,7 +37,7 @@ namespace GREEN_ISLAND
 				if (inputinit){		
 					//処理開始
 					if(config_init){		
-						ResepngmeFlag();
+						ResetGameflag();
 						gameflag[0] = 0;
 						gameflag[1] = 1;
 						gameflag[2] = 2;
@@ -251,7 +251,7 @@ namespace GREEN_ISLAND
 						// Mode 4 starts play at the selected stage. gameflag[123] is set to that
 						// stage and gameflag2[3] is forced to 1 after title_init_save_data has
 						// copied the stage number into it.
-						ResepngmeFlag2();
+						ResetGameflag2();
 						title_init_save_data();
 						gameflag[125]            = 0;
 						// gameflag[123] is -1 for a normal start and the stage number for a replay
@@ -269,7 +269,7 @@ namespace GREEN_ISLAND
 						// cleared again and saved as item_wk.sav, so the item work file always
 						// starts empty.
 						SaveDataSet("work.sav",gameflag2);
-						ResepngmeFlag2();
+						ResetGameflag2();
 						SaveDataSet("item_wk.sav",gameflag2);
 						
 
@@ -296,7 +296,7 @@ namespace GREEN_ISLAND
 						}
 						
 						if (replay_file_find() == 1){
-							ResepngmeFlag2();
+							ResetGameflag2();
 							title_init_save_data();
 							gameflag[127] = 0;
 							gameflag[125] = 0;
@@ -306,7 +306,7 @@ namespace GREEN_ISLAND
 							gameflag[128] = 0;
 							gameflag[129] = 0;
 							SaveDataSet("work.sav",gameflag2);
-							ResepngmeFlag2();
+							ResetGameflag2();
 							SaveDataSet("item_wk.sav",gameflag2);
 
 							//ゲームメイン画面へ移行
@@ -323,7 +323,7 @@ namespace GREEN_ISLAND
 							gameflag[120] = w;
 						}
 					}else if (mode == 1){
-						ResepngmeFlag2();
+						ResetGameflag2();
 						title_init_save_data();
 						gameflag[127] = 0;
 						gameflag[123] = -1;
@@ -335,7 +335,7 @@ namespace GREEN_ISLAND
 						gameflag[129] = 0;
 
 						SaveDataSet("work.sav",gameflag2);
-						ResepngmeFlag2();
+						ResetGameflag2();
 						SaveDataSet("item_wk.sav",gameflag2);
 						
 
@@ -345,7 +345,7 @@ namespace GREEN_ISLAND
 
 						scene_exit = 0;
 					}else if (mode == 0){
-						ResepngmeFlag2();
+						ResetGameflag2();
 						title_init_save_data();
 						gameflag[127] = 0;
                         gameflag[123] = -1;
@@ -355,7 +355,7 @@ namespace GREEN_ISLAND
 						gameflag[129] = 0;
 
 						SaveDataSet("work.sav",gameflag2);
-						ResepngmeFlag2();
+						ResetGameflag2();
 						SaveDataSet("item_wk.sav",gameflag2);
 						
 						gameflag[40]    = 4;

@@ -189,7 +189,7 @@ namespace GREEN_ISLAND
             kane[2 + i * 10] = kane[2 + i * 10] - ff / 25;
             // This row is the tile about two tiles above the coin, measured from its lower edge.
             // It is tested while the coin is still rising.
-            int sentakuji = 16 - (kane[2 + i * 10] + 32 + 32 + 16) / 32;
+            int head_fy = 16 - (kane[2 + i * 10] + 32 + 32 + 16) / 32;
 
             if (kane[2 + i * 10] > DISPLY_HEIGHT)
             {
@@ -209,7 +209,7 @@ namespace GREEN_ISLAND
             {
                 // A rising coin that hits a ceiling tile (100..119 or 200..219) starts
                 // falling at once, and the slow-down counter is reset.
-                if (map1[fxx + sentakuji * 20] >= 100 && map1[fxx + sentakuji * 20] <= 119 || map1[fxx + sentakuji * 20] >= 200 && map1[fxx + sentakuji * 20] <= 219 || map1[fxxx + sentakuji * 20] >= 100 && map1[fxxx + sentakuji * 20] <= 119 || map1[fxxx + sentakuji * 20] >= 200 && map1[fxxx + sentakuji * 20] <= 219)
+                if (map1[fxx + head_fy * 20] >= 100 && map1[fxx + head_fy * 20] <= 119 || map1[fxx + head_fy * 20] >= 200 && map1[fxx + head_fy * 20] <= 219 || map1[fxxx + head_fy * 20] >= 100 && map1[fxxx + head_fy * 20] <= 119 || map1[fxxx + head_fy * 20] >= 200 && map1[fxxx + head_fy * 20] <= 219)
                 {
                     kane[6 + i * 10] = -1;
                     kane[5 + i * 10] = 0;

@@ -469,7 +469,7 @@ namespace GREEN_ISLAND {
 			int i;
 			//ゲームフラグを保存
 			SaveDataSet("config.sav" , gameflag);
-			ResepngmeFlag2();
+			ResetGameflag2();
 			//セーブデータ変数
 			save_data[5] = player[8];
 			save_data[2] = stage;
@@ -481,7 +481,7 @@ namespace GREEN_ISLAND {
 			for (i = 0 ; i<512 ; i++) gameflag2[i] = save_data[i];
 			SaveDataSet("work.sav" , gameflag2);
 			
-			ResepngmeFlag2();
+			ResetGameflag2();
 			for (i = 0 ; i<500 ; i++) gameflag2[i] = item_wk[i];
 			SaveDataSet("item_wk.sav" , gameflag2);
 			

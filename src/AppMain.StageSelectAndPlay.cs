@@ -372,7 +372,7 @@ namespace GREEN_ISLAND
                     {
                         // The work buffer is reset before the new run's header is written, so
                         // fields this code does not set start at their reset values.
-                        ResepngmeFlag2();
+                        ResetGameflag2();
                         stageselect_init_save_data();
                         gameflag[127] = 0;
                         gameflag[123] = -1;
@@ -387,7 +387,7 @@ namespace GREEN_ISLAND
                         SaveDataSet("work.sav", gameflag2);
                         // item_wk.sav is saved from a freshly reset buffer, so the item state from
                         // the previous run is wiped.
-                        ResepngmeFlag2();
+                        ResetGameflag2();
                         SaveDataSet("item_wk.sav", gameflag2);
 
                         gameflag[40] = 4;
@@ -655,14 +655,14 @@ namespace GREEN_ISLAND
             Array.Clear(bgm_fead_buff, 0, bgm_fead_buff.Length);
 
             /* プレイヤーの初期化 */
-            ResepngmeFlag2();
+            ResetGameflag2();
             // item_wk gets a freshly reset gameflag2 (indices 0..500), not the contents of
             // item_wk.sav.
             for (int i = 0; i <= 500; i++)
             {
                 item_wk[i] = gameflag2[i];
             }
-            ResepngmeFlag2();
+            ResetGameflag2();
             // The run header written by the stage-select screen is read back from work.sav; slot 2
             // becomes the stage set and slot 3 the stage number.
             SaveDataGet("work.sav", gameflag2);
@@ -678,7 +678,7 @@ namespace GREEN_ISLAND
 
             int s = save_data[3];
             gameflag[120] = s;
-            ResepngmeFlag2();
+            ResetGameflag2();
             // A map that fails to load ends setup. During replay playback it returns to scene 1;
             // otherwise stage is set to 50 and scene 4 is entered. sn = 10 keeps the game loop
             // from running this stage.
@@ -715,11 +715,11 @@ namespace GREEN_ISLAND
                 item_set(1, player[0], player[1], 0, s);
             }
 
-            ResepngmeFlag2();
+            ResetGameflag2();
             ResDataGet(stage + "_" + 2 + "_" + s + "_map", map2);
 
             /* アイテムを配置 */
-            ResepngmeFlag2();
+            ResetGameflag2();
             ResDataGet(stage + "_" + "i" + 1 + "_" + s + "_map", mapfile);
 
             for (int i = 0; i < MapInfo[0]; i++)
@@ -737,7 +737,7 @@ namespace GREEN_ISLAND
             }
 
             /* エネミーを表示 */
-            ResepngmeFlag2();
+            ResetGameflag2();
             ResDataGet(stage + "_" + "e" + 1 + "_" + s + "_map", mapfile);
 
             for (int i = 0; i < MapInfo[0]; i++)

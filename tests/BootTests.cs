@@ -63,7 +63,7 @@ namespace GREEN_ISLAND.Tests
 				Set_Scene(scene);
 				for (int index = 0; index < 256; index++) {
 					UnifiedTextureInfo info = new UnifiedTextureInfo(-1, -1, -1, -1);
-					int atlas = get_anttextuer(index, ref info);
+					int atlas = get_packtexture(index, ref info);
 					if (atlas == 0) continue;
 					Assert.True(info.w > 0, "scene " + scene + " index " + index + " has no atlas entry");
 					var image = new Sce.PlayStation.Core.Graphics.Texture2D("/Application/Content/image/boot" + (atlas - 112) + ".png", false, Sce.PlayStation.Core.Graphics.PixelFormat.None);

@@ -13,11 +13,11 @@ namespace GREEN_ISLAND
 			test[1] = 0;
 			// Columns of the item's left and right edges, sampled 5 px in from each side of the 32
 			// px tile, so an item resting against a wall is not read as standing on it.
-			var cnt = (int)(item[i*item_data[2]+1] + 5)/32;
-			var cnt2 = (int)(item[i*item_data[2]+1] + 27)/32;
+			var cnt = (item[i*item_data[2]+1] + 5)/32;
+			var cnt2 = (item[i*item_data[2]+1] + 27)/32;
 			// The map is stored top row first while item y grows upward, so the row is flipped
 			// against MapInfo[1]; the +28 probes just under the item's base.
-			var cnt3 = MapInfo[1]-(int)(item[i*item_data[2]+2] + 28)/32;
+			var cnt3 = MapInfo[1]-(item[i*item_data[2]+2] + 28)/32;
 			// The fall counter wraps from 9 back to 0, so the vertical speed in slot 4 is only
 			// changed once every 10 calls.
 			item[i*item_data[2]+5]++;
@@ -79,10 +79,10 @@ namespace GREEN_ISLAND
 			int ymove = (-item[i*item_data[2]+4])*(-item[i*item_data[2]+4])*(-item[i*item_data[2]+4]);
 			// Both columns are sampled at the item's centre, so landing only checks the middle of
 			// the item.
-			int cnt1 = (int)(item[i*item_data[2]+1] + 16)/32;
-			var cnt4 = (int)(item[i*item_data[2]+1] + 16)/32;
-			var cnt5 = MapInfo[1]-(int)(item[i*item_data[2]+2] + 28)/32;
-			item[i*item_data[2]+2] = item[i*item_data[2]+2] - (int)(ymove/20);
+			int cnt1 = (item[i*item_data[2]+1] + 16)/32;
+			var cnt4 = (item[i*item_data[2]+1] + 16)/32;
+			var cnt5 = MapInfo[1]-(item[i*item_data[2]+2] + 28)/32;
+			item[i*item_data[2]+2] = item[i*item_data[2]+2] - ymove/20;
 			// Above the map top no tile lookups are made, because the flipped row would be
 			// negative.
 			if(item[i*item_data[2]+2] > MapInfo[3]){
@@ -106,14 +106,14 @@ namespace GREEN_ISLAND
 						return;
 					}
 				}
-			} else if (map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
-					&& map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
-			        || map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
-					&& map1[cnt1+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
-					|| map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
-					&& map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
-					|| map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
-					&& map1[cnt4+(MapInfo[1]-(int)(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
+			} else if (map1[cnt1+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
+					&& map1[cnt1+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
+			        || map1[cnt1+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
+					&& map1[cnt1+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
+					|| map1[cnt4+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=100
+					&& map1[cnt4+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=119
+					|| map1[cnt4+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]>=200
+					&& map1[cnt4+(MapInfo[1]-(item[i*item_data[2]+2]+32+32+16)/32)*MapInfo[0]]<=219
 			        )
 			{
 				item[i*item_data[2]+4]=-1;
@@ -135,7 +135,7 @@ namespace GREEN_ISLAND
 			var muki=0;
 			// tx is half the item size, so the line runs centre to centre; coordinates are shifted
 			// into 16.16 fixed point for drawGRPline.
-			var tx=(int)(item_data[0]/2);
+			var tx=item_data[0]/2;
 			j=0;
 			while(j<item_data[1])
 			{
@@ -788,10 +788,10 @@ namespace GREEN_ISLAND
 			if(enemy[3+i*enm_data[2]]==1)j1=16;else if(enemy[3+i*enm_data[2]]==2)j1=24;else j1=16;
 			if(enemy[13+i*enm_data[2]]==10)
 			{
-				cnt = (int)(enemy[1+i*enm_data[2]]+32)/32;
-				cnt1 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
-				cnt2 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
-				cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]+28)/32;
+				cnt = (enemy[1+i*enm_data[2]]+32)/32;
+				cnt1 = (enemy[1+i*enm_data[2]]+j1)/32;
+				cnt2 = (enemy[1+i*enm_data[2]]+j1)/32;
+				cnt3 = MapInfo[1]-(enemy[2+i*enm_data[2]]+28)/32;
 				if(map1[cnt1+cnt3*MapInfo[0]]<100 || map1[cnt1+cnt3*MapInfo[0]]>119)
 				{
 					if(map1[cnt2+cnt3*MapInfo[0]]<100 || map1[cnt2+cnt3*MapInfo[0]]>119)
@@ -848,10 +848,10 @@ namespace GREEN_ISLAND
 			// The cube gives a signed speed; at the cap of -8 that is 512/25 = 20 px of drop per
 			// step.
 			j = (-j)*(-j)*(-j);
-			enemy[2+i*enm_data[2]] = enemy[2+i*enm_data[2]] - (int)(j/25);
-			cnt1 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
-			cnt2 = (int)(enemy[1+i*enm_data[2]]+j1)/32;
-			cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]+28)/32;
+			enemy[2+i*enm_data[2]] = enemy[2+i*enm_data[2]] - j/25;
+			cnt1 = (enemy[1+i*enm_data[2]]+j1)/32;
+			cnt2 = (enemy[1+i*enm_data[2]]+j1)/32;
+			cnt3 = MapInfo[1]-(enemy[2+i*enm_data[2]]+28)/32;
 			if(enemy[2+i*enm_data[2]]>MapInfo[3]-32){
 				return;
 			}
@@ -869,8 +869,8 @@ namespace GREEN_ISLAND
 			}else{
 				if(enemy[1+i*enm_data[2]]<630-j1-j1)
 				{
-					cnt=(int)(enemy[1+i*enm_data[2]]+j1)/32;
-					cnt3 = MapInfo[1]-(int)(enemy[2+i*enm_data[2]]-j/25+16+48)/32;
+					cnt=(enemy[1+i*enm_data[2]]+j1)/32;
+					cnt3 = MapInfo[1]-(enemy[2+i*enm_data[2]]-j/25+16+48)/32;
 					if(map1[cnt+cnt3*MapInfo[0]]>=100 && map1[cnt+cnt3*MapInfo[0]]<=119
 					|| map1[cnt+cnt3*MapInfo[0]]>=200 && map1[cnt+cnt3*MapInfo[0]]<=219)
 					{
@@ -892,8 +892,8 @@ namespace GREEN_ISLAND
 		protected static int map1_item_j(int x,int y)
 		{
 			int cnt,cnt2,ret;
-			cnt = (int)(x/32);
-			cnt2=MapInfo[1]-1-(int)(y/32);
+			cnt = x/32;
+			cnt2=MapInfo[1]-1-y/32;
 			if(cnt2<=0)cnt2=0;
 			if(x<0)
 			{
@@ -936,8 +936,8 @@ namespace GREEN_ISLAND
 				ret=101;
 				return ret;
 			}
-			cnt = (int)(x/32);
-			cnt2=MapInfo[1]-1-(int)(y/32);
+			cnt = x/32;
+			cnt2=MapInfo[1]-1-y/32;
 			if(cnt2<=0)cnt2=0;
 			ret = map1[cnt+cnt2*MapInfo[0]];
 			for(i=0;i<item_data[1];i++)

@@ -428,7 +428,7 @@ namespace GREEN_ISLAND
         // SOUND:PLAY SE
         protected static void soundPlaySe(int index)
         {
-            float se_vol = (float)(Volume/128.0f);
+            float se_vol = Volume/128.0f;
             if (se_vol > 1.0f) se_vol = 1.0f;
             // The effect is only requested here. Stopping the player first lets a repeated request
             // restart the sound instead of being ignored while it still plays.
@@ -470,7 +470,7 @@ namespace GREEN_ISLAND
 
             if ( null != instance_bgm ) instance_bgm.Volume = bgm_vol;
 
-            float se_vol = (float)(Volume/128.0f);
+            float se_vol = Volume/128.0f;
             if (se_vol > 1.0f) se_vol = 1.0f;			// 音量は 0 ～ 1
             // This assumes the effect arrays hold at least 32 entries. Unloaded slots are skipped.
             for ( int i = 0; i < 32; i++ ) {

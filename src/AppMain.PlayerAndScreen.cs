@@ -800,8 +800,8 @@ namespace GREEN_ISLAND {
 			// Fixed-point rotation: funcSin/funcCos are taken to be scaled by 65536, so adding
 			// 32768 before >>16 rounds to the nearest pixel. With deg 90 the offset (10,0) becomes
 			// about (0,10).
-			xrotwork = cx + (int)(px >>16);
-			yrotwork = cy + (int)(py >>16);
+			xrotwork = cx + (px >>16);
+			yrotwork = cy + (py >>16);
 		}
 		
 		protected static void rot_item(int rot,int color) {

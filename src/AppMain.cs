@@ -474,8 +474,8 @@ namespace GREEN_ISLAND {
 			int w=graphics.GetFrameBuffer().Width;
 			int h=graphics.GetFrameBuffer().Height;
 			// ビュー行列を使用しないで、ワールド座標をスクリーン座標に変換する（ビュー行列を単位行列とする）	
-			Matrix4 proj = Matrix4.Ortho(0.0f, (float)w, 0.0f, (float)h, 0.0f, 32768.0f);
-			Matrix4 view = Matrix4.LookAt(new Vector3(0.0f, (float)(h),0), new Vector3(0.0f, (float)(h),1), new Vector3(0.0f, -1.0f, 0.0f));
+			Matrix4 proj = Matrix4.Ortho(0.0f, w, 0.0f, h, 0.0f, 32768.0f);
+			Matrix4 view = Matrix4.LookAt(new Vector3(0.0f, h,0), new Vector3(0.0f, h,1), new Vector3(0.0f, -1.0f, 0.0f));
 			m_wvp = proj * view;
 
 			// 2D Spriteの描画用頂点バッファの作成
@@ -527,8 +527,8 @@ namespace GREEN_ISLAND {
 			
 			// The play area is 640x480 placed inside the 960x544 screen; 160 and 32 centre it
 			// horizontally and vertically, since (960-640)/2=160 and (544-480)/2=32.
-			disp_offset_x=(int)DISPLY_X_OFFSET;
-			disp_offset_y=(int)DISPLY_Y_OFFSET;
+			disp_offset_x=DISPLY_X_OFFSET;
+			disp_offset_y=DISPLY_Y_OFFSET;
 
 			// Clears the first 22 key slots; the key arrays must hold at least 22 entries.
 			for (int i=0;i < 22;i++) {

@@ -353,10 +353,8 @@ namespace GREEN_ISLAND
         //-----------------------
         protected static void BltOffset( int offset_x,int offset_y)
         {
-            // The vertical offset has a fixed extra 32 pixels. The horizontal one uses
-            // DISPLY_X_OFFSET.
             disp_offset_x= offset_x + DISPLY_X_OFFSET;
-            disp_offset_y= offset_y+32;
+            disp_offset_y= offset_y+DISPLY_Y_OFFSET;
             return;
         }
 
@@ -472,8 +470,8 @@ namespace GREEN_ISLAND
 
             float se_vol = Volume/128.0f;
             if (se_vol > 1.0f) se_vol = 1.0f;			// 音量は 0 ～ 1
-            // This assumes the effect arrays hold at least 32 entries. Unloaded slots are skipped.
-            for ( int i = 0; i < 32; i++ ) {
+            // Unloaded slots are skipped.
+            for ( int i = 0; i < SE_MAX; i++ ) {
                 if(null != instance_se[i])
                 {
                     instance_se[i].Volume = se_vol;
@@ -500,7 +498,7 @@ namespace GREEN_ISLAND
         {
             int	l_index		= 0;
             //------------------key_eventPress[22]よりも大きい
-            for( l_index = 0; l_index < 22; l_index++ )
+            for( l_index = 0; l_index < (int)KEY.BUTTON_MAX; l_index++ )
             {
                 key_eventPress[ l_index ] = 0;
             }
@@ -540,7 +538,7 @@ namespace GREEN_ISLAND
 
             // Push is true only on the frame a key goes from released to pressed. That is why
             // KeyInput must run exactly once per frame.
-            for( l_index = 0; l_index < 22; l_index++ )
+            for( l_index = 0; l_index < (int)KEY.BUTTON_MAX; l_index++ )
             {
                 if ( (key_eventPress_old[ l_index ] == 0 ) && (key_eventPress[ l_index ] != 0 ) )
                 { key_eventPush[ l_index ] = 1; }

@@ -530,8 +530,7 @@ namespace GREEN_ISLAND {
 			disp_offset_x=DISPLY_X_OFFSET;
 			disp_offset_y=DISPLY_Y_OFFSET;
 
-			// Clears the first 22 key slots; the key arrays must hold at least 22 entries.
-			for (int i=0;i < 22;i++) {
+			for (int i=0;i < (int)KEY.BUTTON_MAX;i++) {
 				key_eventPress[i]=0;
                 key_eventPress_old[i]=0;
                 key_eventPush[i]=0;

@@ -89,14 +89,14 @@ namespace GREEN_ISLAND
             else if (demo_end[1] == 3)
             {
                 // k is capped at 220, so image 14 slides down from y=-220 to y=0 over 220 frames
-                // and then holds until the counter passes DISPLY_HEIGHT.
+                // and then holds until the counter passes 480.
                 int k = demo_end[0];
 
                 if (k > 220) k = 220;
                 Blt(14, 0, -220 + k);
                 Blt(3, 0, 0);
 
-                if (demo_end[0] > DISPLY_HEIGHT)
+                if (demo_end[0] > 480)
                 {
                     demo_end[0] = 0;
                     demo_end[1]++;

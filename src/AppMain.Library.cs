@@ -461,7 +461,6 @@ namespace GREEN_ISLAND
         // SOUND:VOLUME
         protected static int Set_Volume( int vol )
         {
-            int ret = 0;
             Volume = vol;
             float bgm_vol = (Volume*MasterVolume/100f)/128.0f;
             if (bgm_vol > 1.0f) bgm_vol = 1.0f;			// 音量は 0 ～ 1
@@ -478,20 +477,19 @@ namespace GREEN_ISLAND
                 }
             }
 
-            return ret;
+            return 0;
         }
 
         // SOUND:VOLUME BGM MASTER
         protected static int soundSetVolumeMasterBgm(int vol)
         {
-            int ret = 0;
             MasterVolume = vol;
             float bgm_vol = (Volume*MasterVolume/100f)/128.0f;
             if (bgm_vol > 1.0f) bgm_vol = 1.0f;			// 音量は 0 ～ 1
 
             if ( null != instance_bgm ) instance_bgm.Volume = bgm_vol;
 
-            return ret;
+            return 0;
         }
     // KEY入力
         protected static void KeyInput()
@@ -796,21 +794,16 @@ namespace GREEN_ISLAND
         protected static int funcTan2(int posX,int posY)//端っことの距離（仮に当たったことにする）
         {
 
-            int ret =0;
             // The inputs are scaled by 256 so that MOTatanSub's small-magnitude cutoff is
             // cleared. Y is negated to turn screen-down into math-up.
-            ret=MOTatan(posX*256,posY*-1*256);
-
-            return ret;
+            return MOTatan(posX*256,posY*-1*256);
         }
         protected static int get2keta(int val,int st)
         {
-            int result=0;
             // This returns the two decimal digits at position st. For example, get2keta(123456,
             // 100) gives 34.
             val/=st;
-            result=val % 100;
-            return result;
+            return val % 100;
         }
 
 
@@ -935,12 +928,10 @@ namespace GREEN_ISLAND
         protected static int abs(int val)
         {
 
-            int i = 0;
             if(0>val){
                 val =	val * -1;
             }
-            i = val;
-            return i;
+            return val;
         }
 
     // クリアフラグ

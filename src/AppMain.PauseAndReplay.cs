@@ -670,8 +670,7 @@ namespace GREEN_ISLAND
         }
         protected static int SaveDataGet(string fn, int[] data)
         {
-            int imret = LoadFile(fn, data);
-            return imret;
+            return LoadFile(fn, data);
         }
     }
 }

@@ -790,11 +790,10 @@ namespace GREEN_ISLAND {
 		}
 
 		protected static void rotchange2(int x1, int y1, int deg, int x2, int y2, int cx, int cy) {
-			int th = deg;
 			x1 = x1 - cx;
 			y1 = y1 - cy;
-			int px = (x1) * funcCos(th) - (y1) * funcSin(th);
-			int py = (x1) * funcSin(th) + (y1) * funcCos(th);
+			int px = (x1) * funcCos(deg) - (y1) * funcSin(deg);
+			int py = (x1) * funcSin(deg) + (y1) * funcCos(deg);
 			px = px + 32768;
 			py = py + 32768;
 			// Fixed-point rotation: funcSin/funcCos are taken to be scaled by 65536, so adding

@@ -950,7 +950,6 @@ namespace GREEN_ISLAND {
 		// ビットマップのロード
 		//
 		protected static int LoadBitmap(string fname, int bmpindex,bool flag) {
-			int ret=1;
 			// The slot is released before loading, so reloading into a used index replaces the old
 			// texture.
 			ReleaseBitmap(bmpindex);
@@ -961,7 +960,7 @@ namespace GREEN_ISLAND {
 				TextureFilter filter=new TextureFilter(TextureFilterMode.Nearest, TextureFilterMode.Nearest, TextureFilterMode.Nearest);
 				SpriteTexture[bmpindex].SetFilter(filter);
 
-				return ret;
+				return 1;
 	        
 		}
 	}

@@ -614,7 +614,7 @@ namespace GREEN_ISLAND
 													case 6:
 														if ((jc == 1 && je == ik && ik >= 1 && ik <= 4 && ix >= 2 && ix <= 6) ||
 														(jc == 1 && je == ik - 4 && ik >= 5 && ik <= 8 && ix >= 2 && ix <= 6) ||
-														(jc == 1 && je == ik - 8 && ik >= 9 && ik <= VERTEX_SIZE_PER_SPRITE && ix >= 2 && ix <= 6))
+														(jc == 1 && je == ik - 8 && ik >= 9 && ik <= 12 && ix >= 2 && ix <= 6))
 														{
 															item[ii * item_data[2] + 4] = item[ii * item_data[2] + 1] - item[jk * item_data[2] + 1];
 															item[ii * item_data[2] + 5] = item[ii * item_data[2] + 2] - item[jk * item_data[2] + 2];
@@ -735,7 +735,7 @@ namespace GREEN_ISLAND
 										}
 									}
 								}
-								if (ik >= 9 && ik <= VERTEX_SIZE_PER_SPRITE && ix >= 2 && ix <= 5)
+								if (ik >= 9 && ik <= 12 && ix >= 2 && ix <= 5)
 								{
 									// gameflag[128] != 0 freezes the launcher timer, so launchers
 									// fire every 200 unfrozen frames.

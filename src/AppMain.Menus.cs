@@ -400,7 +400,7 @@ namespace GREEN_ISLAND
 					if(GameSaveRequested) Blt (21 , 0 , 0); //touch
 					else Blt (20 , 0 , 0); //touch
 				}else{
-					Blt(2, DISPLY_X_OFFSET, 240);
+					Blt(2, 160, 240);
 
 					caslanm+= 1;
 					if (caslanm >= 40){

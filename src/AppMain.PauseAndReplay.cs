@@ -272,7 +272,7 @@ namespace GREEN_ISLAND
             // demo_act[0] sets its row.
             BltRect(61, 260, 192 + 32 * demo_act[0], demo_act[1] / 10 * 16, 0, 16, 16);
 
-            Blt(60, DISPLY_X_OFFSET, 120);
+            Blt(60, 160, 120);
             demo_act[1] = demo_act[1] + 1;
             if (demo_act[1] >= 40)
             {

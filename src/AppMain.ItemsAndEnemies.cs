@@ -487,8 +487,8 @@ namespace GREEN_ISLAND
 		protected static void enm_disp()
 		{
 			int j,size,cnt,cnt3,cnt4,cnt5;
-			var beam = 0;
-			var fn = 0;
+			var ex = 0;
+			var ey = 0;
 			cnt5 = 0;
 			cnt3 = 0;
 			cnt4 = 0;
@@ -533,14 +533,14 @@ namespace GREEN_ISLAND
 					cnt3 = 5;
 					cnt4 = 10;
 
-					beam = enemy[1+j*enm_data[2]];
-					fn = -enemy[2+j*enm_data[2]]+MapInfo[3];
+					ex = enemy[1+j*enm_data[2]];
+					ey = -enemy[2+j*enm_data[2]]+MapInfo[3];
 					// Only enemies near the view are drawn unless bak_alldrow forces all of them;
 					// the margin is one sprite size.
-					if(d_x-size<=beam
-					&& d_y-size<=fn
-					&& d_x+DISPLY_WIDTH+size>=beam
-					&& d_y+DISPLY_HEIGHT+size>=fn
+					if(d_x-size<=ex
+					&& d_y-size<=ey
+					&& d_x+DISPLY_WIDTH+size>=ex
+					&& d_y+DISPLY_HEIGHT+size>=ey
 					||bak_alldrow==1)
 					{
 
@@ -570,10 +570,10 @@ namespace GREEN_ISLAND
 					}
 					// Enemies animate within a wider margin than the drawn area, so they are
 					// already moving as they scroll into view.
-					if(d_x-DISPLY_WIDTH/2-64 <= beam
-						&& d_y-DISPLY_HEIGHT/2-64 <= fn
-						&& d_x+DISPLY_WIDTH+64 >= beam
-						&& d_y+DISPLY_HEIGHT+64 >= fn)
+					if(d_x-DISPLY_WIDTH/2-64 <= ex
+						&& d_y-DISPLY_HEIGHT/2-64 <= ey
+						&& d_x+DISPLY_WIDTH+64 >= ex
+						&& d_y+DISPLY_HEIGHT+64 >= ey)
 					{
 						e_move(j);
 					}
